@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class JoystickPlayerExample : MonoBehaviour
+{
+    public float speed;
+    public VariableJoystick variableJoystick;
+    public Rigidbody rb;
+
+    /// <summary>
+    /// Uses a 3D Rigidbody. The stick's vertical axis drives world Z, and its horizontal axis
+    /// drives X.
+    /// </summary>
+    public void FixedUpdate()
+    {
+        Vector3 direction = Vector3.forward * variableJoystick.Vertical + Vector3.right * variableJoystick.Horizontal;
+        rb.AddForce(direction * speed * Time.fixedDeltaTime, ForceMode.VelocityChange);
+
+    }
+}
