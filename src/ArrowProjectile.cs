@@ -40,5 +40,6 @@ public class ArrowProjectile : MonoBehaviour
     //Destroy projectile method
     private void DestroyProjectile()
     {
+        Destroy(gameObject);
     }
 }

@@ -11,6 +11,8 @@ using System.Threading.Tasks;
 public class Get_Scores : MonoBehaviour
 {
     private string postUri = "/action/find"; //documents | action/find | /action/insertOne
+    [SerializeField] private string dataApiUrl = "https://data.mongodb-api.com/app/YOUR_APP_ID/endpoint/data/v1"; //Data API base address
+    [SerializeField] private string activityUrl = "https://www.boredapi.com/api/activity/";
 
     // And this is the data that is echoed back into the console
     private List<string> names = new List<string>();
@@ -48,7 +50,7 @@ public class Get_Scores : MonoBehaviour
     void Start()
     {
         StartCoroutine(RenderLeaderboard());
-        StartCoroutine(GetRequest("https://www.boredapi.com/api/activity/"));
+        StartCoroutine(GetRequest(activityUrl));
     }
 
     // Web Request is a Unity Method for registering server responses
@@ -103,7 +105,7 @@ public class Get_Scores : MonoBehaviour
         string level = lvl.ToString();
         string APIKey = "YOUR_API_KEY";
         string charjson = "{ \"dataSource\": \"learning-node\", \"database\": \"leaderboards\", \"collection\": " + "\"level-" + level + "\"}";
-        string uri = "https://data.mongodb-api.com/app/YOUR_APP_ID/endpoint/data/v1" + postUri; //remove documents and add ../action/find | ../action/InsertOne
+        string uri = dataApiUrl + postUri; //remove documents and add ../action/find | ../action/InsertOne
 
         using (UnityWebRequest www = UnityWebRequest.Post(uri, charjson, "application/json"))
         {

@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 public class Post_Score : MonoBehaviour
 {
     private string postUri = "/action/insertOne"; //documents | action/find | /action/insertOne
+    [SerializeField] private string dataApiUrl = "https://data.mongodb-api.com/app/YOUR_APP_ID/endpoint/data/v1"; //Data API base address
     private string name;
     private static int score;
     private static int level;
@@ -22,11 +23,11 @@ public class Post_Score : MonoBehaviour
     IEnumerator PostIt()
     {
         string APIKey = "YOUR_API_KEY";
-        string charjson = "{ \"dataSource\": \"learning-node\", \"database\": \"leaderboards\", \"collection\": " + this.EnterSceneLevel + 
+        string charjson = "{ \"dataSource\": \"learning-node\", \"database\": \"leaderboards\", \"collection\": \"level-" + this.EnterSceneLevel + 
             "\", \"document\": {\"name\": " + JsonConvert.ToString(name) + ", \"score\": " + score.ToString() + ", \"level\": " + this.EnterSceneLevel + "}}";
         
         Debug.Log("post JSON (with level): " + charjson);
-        string uri = "https://data.mongodb-api.com/app/YOUR_APP_ID/endpoint/data/v1" + postUri; //remove documents and add ../action/find | ../action/InsertOne
+        string uri = dataApiUrl + postUri; //remove documents and add ../action/find | ../action/InsertOne
 
         using (UnityWebRequest www = UnityWebRequest.Post(uri, charjson, "application/json"))
         {
