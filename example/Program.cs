@@ -67,11 +67,13 @@ public static class Program
         }
     }
 
-    // One line: active or not, position and scale, velocity, animator parameters, and each script's public
+    // One line: active or not, position and scale (a UI rect's anchored position), velocity, animator parameters, and each script's public
     // fields and properties (a text's text among them).
     static string Show(GameObject go)
     {
         StringBuilder s = new StringBuilder(go.name + (go.activeInHierarchy ? " active" : " inactive") + " position " + go.transform.position + " scale " + go.transform.localScale);
+        if (go.GetComponent<RectTransform>() is RectTransform rect)
+            s.Append(" anchoredPosition " + rect.anchoredPosition);
         if (go.GetComponent<Rigidbody2D>() is Rigidbody2D body2D)
             s.Append(" velocity " + body2D.velocity + " gravityScale " + Format(body2D.gravityScale));
         if (go.GetComponent<Rigidbody>() is Rigidbody body)

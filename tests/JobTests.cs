@@ -351,8 +351,9 @@ public class JobTests : Play
     public void JoysticksGiveAxesShowHideFollowAndPushTheBall()
     {
         Level();
+        RectTransform dynamicBackground = Get<RectTransform>("DynamicJoystickBackground");
+        Assert.False(dynamicBackground.gameObject.activeSelf);
         Run("pointer DynamicJoystick down 300 300", "pointer DynamicJoystick drag 375 300");
-        RectTransform dynamicBackground = Get<Joystick>("DynamicJoystick").transform.GetChild(0).GetComponent<RectTransform>();
         Assert.True(dynamicBackground.gameObject.activeSelf);
         Assert.Equal(new Vector2(325f, 300f), dynamicBackground.anchoredPosition);
         Assert.Equal(1f, Get<Joystick>("DynamicJoystick").Horizontal);
@@ -361,12 +362,14 @@ public class JobTests : Play
         Assert.Equal(0f, Get<Joystick>("DynamicJoystick").Horizontal);
 
         Run("pointer FloatingJoystick down 300 300", "pointer FloatingJoystick drag 300 400");
-        RectTransform floatingBackground = Get<Joystick>("FloatingJoystick").transform.GetChild(0).GetComponent<RectTransform>();
+        RectTransform floatingBackground = Get<RectTransform>("FloatingJoystickBackground");
         Assert.Equal(new Vector2(300f, 300f), floatingBackground.anchoredPosition);
         Assert.Equal(1f, Get<Joystick>("FloatingJoystick").Vertical);
+        Run("pointer FloatingJoystick up 300 400");
+        Assert.False(floatingBackground.gameObject.activeSelf);
 
         Run("pointer FixedJoystick down 125 100");
-        Assert.Equal(new Vector2(100f, 100f), Get<Joystick>("FixedJoystick").transform.GetChild(0).GetComponent<RectTransform>().anchoredPosition);
+        Assert.Equal(new Vector2(100f, 100f), Get<RectTransform>("FixedJoystickBackground").anchoredPosition);
         Assert.Equal(0.5f, Get<Joystick>("FixedJoystick").Horizontal);
 
         Run("pointer VariableJoystick down 100 150", "frames 5");
