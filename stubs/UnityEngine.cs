@@ -31,12 +31,11 @@ namespace UnityEngine
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject clone = new GameObject(original.name + "(Clone)") { tag = original.tag, layer = original.layer };
-            clone.SetActive(original.activeSelf);
             clone.transform.localScale = original.transform.localScale;
             clone.transform.position = position;
             foreach (Component c in original.components)
                 clone.Attach((Component)c.Copy());
-            Engine.Wake(clone);
+            clone.SetActive(original.activeSelf);
             return clone;
         }
 
