@@ -219,7 +219,7 @@ public class Get_Scores : MonoBehaviour
     {
         if(level == 1) {
             Debug.Log("Retrieving Level 1 Scores");
-            switch(Mathf.Min(numberOfScores, 5))
+            switch(Mathf.Min(level1.Count, 5))
             {
                 case 0:
                 break;
@@ -282,7 +282,7 @@ public class Get_Scores : MonoBehaviour
         }
         else {
             Debug.Log("Retrieving Level 2 Scores");
-            switch(Mathf.Min(numberOfScores, 5))
+            switch(Mathf.Min(level2.Count, 5))
             {
                 case 0:
                 break;

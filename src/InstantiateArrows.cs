@@ -13,6 +13,7 @@ public class InstantiateArrows : MonoBehaviour
     float minX = 96f, maxX = 115f;
 
     AudioManager audioManager;
+    Coroutine deployArrowsBackToFalse;
 
     private void Awake()
     {
@@ -46,7 +47,10 @@ public class InstantiateArrows : MonoBehaviour
         // Float Random.Range can return any x from 96 to 115 inclusive.
         float x = Random.Range(minX, maxX);
         arrow.transform.position = new Vector2(x, transform.position.y); //place spawned arrow at the spawner's height
-        StartCoroutine(DeployArrowsBackToFalse());
+        if(deployArrowsBackToFalse == null)
+        {
+            deployArrowsBackToFalse = StartCoroutine(DeployArrowsBackToFalse()); //one reset a wave, timed from its first arrow
+        }
     }
 
     /// <summary>
@@ -65,5 +69,6 @@ public class InstantiateArrows : MonoBehaviour
         yield return new WaitForSeconds(5f); //wait 5 seconds
                                              //after wait time, set back to false
         deployArrows = false;
+        deployArrowsBackToFalse = null;
     }
 }

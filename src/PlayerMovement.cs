@@ -181,6 +181,7 @@ public class PlayerMovement : MonoBehaviour
                 dashTime = startDashTime;
                 rb.velocity = Vector2.zero;
                 buttonPressed = false;
+                playerAnim.SetBool("isDashing", false);
             }else{
                 dashTime -= Time.deltaTime;
             }
@@ -226,6 +227,7 @@ public class PlayerMovement : MonoBehaviour
                 dashTime = startDashTime;
                 rb.velocity = Vector2.zero;
                 buttonPressed = false;
+                playerAnim.SetBool("isDashing", false);
             }else{
                 dashTime -= Time.deltaTime;
             }

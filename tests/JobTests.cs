@@ -68,11 +68,12 @@ public class JobTests : Play
     public void NothingAnsweringIsLoggedByGetScoresAndPostScore()
     {
         string nowhere = "http://127.0.0.1:1";
-        Get_Scores.numberOfScores = 0; // as at the game's start: an answer sets it, an error leaves it
-        Run("scene MainMenu");
+        Insert("Ann", 1, 1);
+        Run("scene MainMenu", "click MainMenu OpenLeaderboards", "frames 5", "scene MainMenu");
         Scenes.Set(Get<Get_Scores>("Leaderboards"), "dataApiUrl", nowhere);
         Run("click MainMenu OpenLeaderboards", "frames 5");
         Assert.Contains("Retrieving Level 2 Scores", Output);
+        Assert.DoesNotContain("Exception", Output);
         Level();
         Scenes.Set(Get<Post_Score>("GameOver"), "dataApiUrl", nowhere);
         Find("GameOver").SetActive(true);
@@ -149,6 +150,7 @@ public class JobTests : Play
         Assert.True(Get<ParticleSystem>("DustTrail").isPlaying);
         Run("frames 15");
         Assert.Equal(5f, body.velocity.x);
+        Assert.False(Get<Animator>("Melee").GetBool("isDashing"));
         Run("click Melee OnClick_PlayerDash", "frames 2");
         Assert.Equal(5f, body.velocity.x);
         Run("frames 40", "click Melee OnClick_PlayerDash", "frames 2");
