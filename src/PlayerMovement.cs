@@ -90,12 +90,12 @@ public class PlayerMovement : MonoBehaviour
     /// True mirrors the sprite (x scale -2) and is passed for leftward input. The scale is always
     /// forced to ±2. No flip happens while touching the Climbing layer.
     /// </summary>
-    private void playerFlip(bool facingRight){
+    private void playerFlip(bool facingLeft){
         if(!myCapsuleCollider2d.IsTouchingLayers(LayerMask.GetMask("Climbing"))){
             playerAnim.SetBool("isJumping", false);
-            if (facingRight){
+            if (facingLeft){
                 transform.localScale = new Vector2(-2f, 2f);
-            }else if (!facingRight){
+            }else if (!facingLeft){
                 transform.localScale = new Vector2(2f, 2f);
             }
         }
