@@ -169,8 +169,7 @@ public class Get_Scores : MonoBehaviour
         T[] entries = new T[foundValue.Count];
         for (int i = 0; i < foundValue.Count; i++) {
             if((foundValue[i] as JObject).TryGetValue(keyword, out var value)) {
-                JToken jtoken = value;
-                entries[i] = jtoken.Value<T>();
+                entries[i] = value.Value<T>();
             }
         }
 

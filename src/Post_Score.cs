@@ -52,8 +52,7 @@ public class Post_Score : MonoBehaviour
 
     IEnumerator getName()
     {
-        string playerName = TMP_InputField_Name.GetComponent<TMP_InputField>().text;
-        name = playerName;
+        name = TMP_InputField_Name.GetComponent<TMP_InputField>().text;
         score = PlayerScore.score;
         yield return PostIt();
     }
