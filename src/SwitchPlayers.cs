@@ -6,7 +6,7 @@ public class SwitchPlayers : MonoBehaviour
     public GameObject player1;
     public GameObject player2;
     [HideInInspector]
-    public int whichPlayerIsOn = 1;
+    public int whichPlayerIsOn = (int)eSwitchPlayers.MAIN;
     private PlayerSwapPortal playerSwapPortal;
 
     Vector2 currentPos = new Vector2(73.96f, 13f);
@@ -57,15 +57,15 @@ public class SwitchPlayers : MonoBehaviour
         switch(whichPlayerIsOn)
         {
 
-            case 1:
-                    whichPlayerIsOn = 2;
+            case (int)eSwitchPlayers.MAIN:
+                    whichPlayerIsOn = (int)eSwitchPlayers.SECOND;
                     player1.gameObject.SetActive(false);
                     player2.gameObject.SetActive(true);
                     player2.transform.position = currentPos;
                     playerHealth2.playerHealth = playerHealth.playerHealth;
                     break;
-            case 2:
-                    whichPlayerIsOn = 1;
+            case (int)eSwitchPlayers.SECOND:
+                    whichPlayerIsOn = (int)eSwitchPlayers.MAIN;
                     player1.gameObject.SetActive(true);
                     player2.gameObject.SetActive(false);
                     player1.transform.position = currentPos;
