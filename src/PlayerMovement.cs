@@ -146,13 +146,13 @@ public class PlayerMovement : MonoBehaviour
             playerAnim.SetBool("isRunning", false);
         }
 
-        float playerHeighMoving = Input.GetAxisRaw("Vertical");
-        rb.velocity = new Vector2(rb.velocity.x, playerHeighMoving * climbSpeed);
+        float playerHeightMoving = Input.GetAxisRaw("Vertical");
+        rb.velocity = new Vector2(rb.velocity.x, playerHeightMoving * climbSpeed);
         rb.gravityScale = 0f;
-        if(Mathf.Abs(playerHeighMoving) > 0f){
+        if(Mathf.Abs(playerHeightMoving) > 0f){
             playerAnim.SetBool("isClimbing", true);
             playerAnim.SetBool("isRunning", false);
-        }else if (playerHeighMoving == 0f){
+        }else if (playerHeightMoving == 0f){
             playerAnim.SetBool("isClimbing", false);
         }
            
